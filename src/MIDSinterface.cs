@@ -18,7 +18,7 @@ namespace Alveren.Feanor.MIDSInterface
         const string UserID = "mids_userquery";
         const string Password = "<password>";
         const string Catalog = "mids_alveren";
-        const string Server = "mids-db.example";
+        static readonly string Server = Environment.GetEnvironmentVariable("MIDS_DB_SERVER") ?? "mids-db.example";
         /// <summary>
         /// These fields carry database ids from one query to the next and between methods.
         /// GetProject and GetINVProject set them, and the chamber lookups read _DB_step_id
