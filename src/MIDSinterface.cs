@@ -63,6 +63,9 @@ namespace Alveren.Feanor.MIDSInterface
             builder.ProjectID = project;
             builder.SubProject = subproject;
             builder.Step = step;
+            // Ids from an earlier call are cleared, so a subproject or step that is not found
+            // leaves 0 and no later query reads the earlier one.
+            _DB_subproject_id = _DB_step_id = 0;
 
 
             //get project number and customer
@@ -1033,6 +1036,9 @@ namespace Alveren.Feanor.MIDSInterface
             builder.ProjectID = project;
             builder.SubProject = subproject;
             builder.Step = step;
+            // Ids from an earlier call are cleared, so a subproject or step that is not found
+            // leaves 0 and no later query reads the earlier one.
+            _DB_subproject_id = _DB_step_id = 0;
 
 
             //get project number and customer

@@ -26,6 +26,7 @@ namespace Alveren.Feanor.MIDSInterface.Tests
             Assert.Equal("n/a", unknown.ProjectDescription);
             Assert.Equal("n/a", unknown.Customer);
             Assert.Equal("n/a", unknown.SubProjectDescription);
+            Assert.Equal("n/a", unknown.StepDescription);
 
             Assert.StartsWith("Exception", MIDSinterface.GetProject(42, 1, 0).StepDescription);
 
@@ -49,6 +50,7 @@ namespace Alveren.Feanor.MIDSInterface.Tests
             Assert.Equal(2, first.MIDS);
             Assert.Equal("Climate chamber A", first.Description);
             Assert.Equal(7, MIDSinterface.GetChamber(42, 1, 3).MIDS);
+            Assert.Equal(0, MIDSinterface.GetChamber(42, 1, 9).MIDS);
 
             var none = MIDSinterface.GetChamber(42, 1, 2);
             Assert.Equal(0, none.MIDS);
@@ -61,10 +63,12 @@ namespace Alveren.Feanor.MIDSInterface.Tests
             var planned = MIDSinterface.GetPlannedChamber(42, 1, 1);
             Assert.Equal(7, planned.MIDS);
             Assert.Equal("Climate chamber B", planned.Description);
+            Assert.Equal(0, MIDSinterface.GetPlannedChamber(999, 1, 1).MIDS);
 
             var inv = MIDSinterface.GetPlannedINVChamber(7, 1, 2);
             Assert.Equal(9, inv.MIDS);
             Assert.Equal("Shock table", inv.Description);
+            Assert.Equal(0, MIDSinterface.GetPlannedINVChamber(7, 1, 9).MIDS);
         }
 
         [Fact]
