@@ -42,7 +42,7 @@ namespace Alveren.Feanor.MIDSInterface
         private const string FProjectsName = "name";
         private const string FRelationsName = "relations.name";
         private const string FProjectsNumber = "number";
-        private const string FPRojectsCustomer_id = "customer_id";
+        private const string FProjectsCustomer_id = "customer_id";
         private const string FSubProjectsName = "naam";
         private const string FSubProjectsProject_id = "project_id";
         private const string FSubproject_SubprojectnumberSubproject_id = "subproject_id";
