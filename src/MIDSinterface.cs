@@ -293,7 +293,7 @@ namespace Alveren.Feanor.MIDSInterface
             // This call is made for its side effect: it sets _DB_step_id, which the query below
             // reads. The returned Project is not used, but the call must stay before the query
             // string is built.
-            Project projectbuilder = GetProject(project, subproject, step);
+            GetProject(project, subproject, step);
 
             MySqlConnection conn = null;
             try
@@ -412,7 +412,7 @@ namespace Alveren.Feanor.MIDSInterface
             Chamber builder = new Chamber();
             // As in GetChamber, this call only matters because it sets _DB_step_id before the
             // planning query below is built.
-            Project projectbuilder = GetProject(project, subproject, step);
+            GetProject(project, subproject, step);
 
             MySqlConnection conn = null;
             try
@@ -1210,7 +1210,7 @@ namespace Alveren.Feanor.MIDSInterface
             Chamber builder = new Chamber();
             // GetINVProject sets _DB_step_id for the I-prefixed project. The query below depends
             // on that, so this call must come first.
-            Project projectbuilder = GetINVProject(project, subproject, step);
+            GetINVProject(project, subproject, step);
 
             MySqlConnection conn = null;
             try
