@@ -510,7 +510,7 @@ namespace Alveren.Feanor.MIDSInterface
 
                 conn = GetConnection();
                 MySqlCommand command = new MySqlCommand(querystring);
-                Console.WriteLine("query " + querystring.ToString());
+                Console.WriteLine("query " + querystring);
                 command.Connection = conn;
                 conn.Open();
                 // COUNT returns a BIGINT, which arrives as long, so this unboxing cast matches. A
@@ -705,7 +705,7 @@ namespace Alveren.Feanor.MIDSInterface
 
                 conn = GetConnection();
                 MySqlCommand command = new MySqlCommand(querystring);
-                Console.WriteLine("query " + querystring.ToString());
+                Console.WriteLine("query " + querystring);
                 command.Connection = conn;
                 conn.Open();
                 long result = (long)command.ExecuteScalar();
@@ -892,8 +892,7 @@ namespace Alveren.Feanor.MIDSInterface
                 conn.Open();
                 // The unboxing cast only succeeds if the column arrives as Int32. Anything else,
                 // including no row (null), ends in the catch and returns 0.
-                int result = ((int)command.ExecuteScalar());
-                return (result);
+                return (int)command.ExecuteScalar();
 
             }
             catch
@@ -928,11 +927,10 @@ namespace Alveren.Feanor.MIDSInterface
               FProjectsNumber, ProjectNumber, FSubproject_SubprojectnumberSubnumber, SubProjectNumber);
                 conn = GetConnection();
                 MySqlCommand command = new MySqlCommand(querystring);
-                Console.WriteLine(querystring.ToString());
+                Console.WriteLine(querystring);
                 command.Connection = conn;
                 conn.Open();
-                int result = ((int)command.ExecuteScalar());
-                return (result);
+                return (int)command.ExecuteScalar();
 
             }
             catch
